@@ -148,6 +148,7 @@ public static class Scenes
         GameObject player = Make("Player", root);
         player.AddComponent<Animator>();
         player.AddComponent<SpriteRenderer>();
+        Transform sounds = Make("Sounds", root).transform;
         Transform ui = Make("UI", root).transform;
         Make<Inventory>("BagButton", ui).bag = Hidden("Bag", ui);
         UISprite progress = Make<UISprite>("Progress", ui);
@@ -161,7 +162,7 @@ public static class Scenes
         if (tutorial)
         {
             Tutorial t = player.AddComponent<Tutorial>();
-            t.sounds = "Use Door Win Step".Split(' ').Select(s => Make<AudioSource>(s, player.transform)).ToList();
+            t.sounds = "Use Door Win Step".Split(' ').Select(s => Make<AudioSource>(s, sounds)).ToList();
             t.help = Make<UILabel>("Help", ui);
             t.cursor = Make<UISprite>("Cursor", ui);
             t.joke = Make<UISprite>("Joke", ui);
@@ -200,7 +201,7 @@ public static class Scenes
         p.neighbor = n;
         p.current = points[0];
         p.sounds = ("Radio_on Chair GrabBeer Move PapperFlip TV_on TV_off Fridge VineOpen Phone Door Door_Close Fall Fall_2 " +
-            "Angry Angry_2 VineJoke Pins PhoneJoke Cloud WinLevel LoseLevel").Split(' ').Select(s => Make<AudioSource>(s, player.transform)).ToList();
+            "Angry Angry_2 VineJoke Pins PhoneJoke Cloud WinLevel LoseLevel").Split(' ').Select(s => Make<AudioSource>(s, sounds)).ToList();
         n.player = p;
         n.endPanel = end.gameObject;
         n.title = title;

@@ -106,24 +106,27 @@ public class PlayerController : MonoBehaviour
             Inventory.Instance.BagOpen(null);
             end.present.Clear();
         }
-        Items used;
-        if (Inventory.Instance.Selected && end.need.Contains(used = Inventory.Instance.selectedItem.GetComponent<Item>().CurrentItem))
+        if (Inventory.Instance.Selected)
         {
-            Inventory.Instance.RemoveItem(used);
-            Inventory.Instance.Selected = false;
-            end.need.Remove(used);
-            anim.SetTrigger("Handmade");
-            yield return new WaitForSeconds(1.364f);
-            end.IsJoked = true;
-            Transform animation = end.transform.Find("Animation");
-            if (animation)
+            Items item = Inventory.Instance.selectedItem.GetComponent<Item>().CurrentItem;
+            if (end.need.Contains(item))
             {
-                animation.gameObject.SetActive(true);
-            }
-            else if (!end.Handmade)
-            {
-                // The item left under the point is the trap the neighbour falls over.
-                new GameObject(used.ToString()).transform.parent = end.transform;
+                Inventory.Instance.RemoveItem(item);
+                Inventory.Instance.Selected = false;
+                end.need.Remove(item);
+                anim.SetTrigger("Handmade");
+                yield return new WaitForSeconds(1.364f);
+                end.IsJoked = true;
+                Transform animation = end.transform.Find("Animation");
+                if (animation)
+                {
+                    animation.gameObject.SetActive(true);
+                }
+                else if (!end.Handmade)
+                {
+                    // The item left under the point is the trap the neighbour falls over.
+                    new GameObject(item.ToString()).transform.parent = end.transform;
+                }
             }
         }
         canMove = true;

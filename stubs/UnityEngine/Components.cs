@@ -8,15 +8,13 @@ namespace UnityEngine
 {
     public class Animator : Behaviour
     {
-        // Floats, ints, bools and triggers (a trigger reads as true once set).
+        // Floats, ints, bools (1 or 0) and triggers (1 once set).
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
 
         public void SetFloat(string n, float value) => parameters[n] = value;
         public float GetFloat(string n) => parameters.TryGetValue(n, out float v) ? v : 0;
         public void SetInteger(string n, int value) => parameters[n] = value;
-        public int GetInteger(string n) => (int)GetFloat(n);
         public void SetBool(string n, bool value) => parameters[n] = value ? 1 : 0;
-        public bool GetBool(string n) => GetFloat(n) != 0;
         public void SetTrigger(string n) => parameters[n] = 1;
     }
 
