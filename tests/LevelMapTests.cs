@@ -41,7 +41,7 @@ public class LevelMapTests : Play
     public void ProgressAndSettingsHaveDefaultsAndSurviveARestart()
     {
         Assert.True(InicializeLevel.IsSound && InicializeLevel.IsMusic);
-        Assert.Equal(new byte[6], InicializeLevel.Jokes);
+        Assert.All(new[] { InicializeLevel.Jokes, InicializeLevel.Times, InicializeLevel.Rates }, saved => Assert.Equal(new byte[6], saved));
         Assert.Equal((0, 1), (InicializeLevel.BonusTips, InicializeLevel.OpenedLvl));
         Do("click Settings", "click Sound");
         InicializeLevel.Times = new byte[] { 0, 40, 0, 0, 0, 0 };
