@@ -27,7 +27,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool kept, asset;
+        internal bool kept;
         bool active = true;
         public string tag = "Untagged";
         public Transform transform { get; }
@@ -35,8 +35,8 @@ namespace UnityEngine
         public GameObject(string name = "GameObject")
         {
             this.name = name;
-            asset = Engine.building;
-            if (!asset) Engine.objects.Add(this);
+            // A Resources object, built outside every scene, is in none.
+            if (!Engine.building) Engine.objects.Add(this);
             transform = AddComponent<Transform>();
         }
 
