@@ -136,14 +136,14 @@ public class InicializeLevel : MonoBehaviour
     }
     void OnLevelWasLoaded(int id)
     {
-        // Reloading scene 0 spawns a second manager; one is destroyed so a single instance
-        // remains.
+        // Reloading scene 0 spawns a second manager; the one that is not Instance is destroyed so a
+        // single instance remains.
         if (id == 0)
         {
             InicializeLevel[] inits = FindObjectsOfType<InicializeLevel>();
             if (inits.Length > 1)
             {
-                Destroy(inits[0].gameObject);
+                Destroy(inits[0] == Instance ? inits[1].gameObject : inits[0].gameObject);
             }
         }
         if (id == 1)

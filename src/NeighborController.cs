@@ -138,8 +138,8 @@ public class NeighborController : MonoBehaviour {
         // Elapsed time is total minus remaining plus overtime. For example, a total of 180 s, 1:00
         // left and lastTime 0 gives 180 - 60 + 0 = 120 s, shown as 2:00.
         endTime = endTime.AddSeconds(totalSeconds - (dt.Minute * 60 + dt.Second) + lastTime);
-        // The time is stored as a byte, so any value above 255 s wraps.
-        currentTimes[LevelsManager.levelID] = (byte)(endTime.Minute*60 + endTime.Second);
+        // The time is stored as a byte, so any value above 255 s is held at 255.
+        currentTimes[LevelsManager.levelID] = (byte)Mathf.Min(endTime.Minute*60 + endTime.Second, 255);
         int percent = (int)(progressAmount.fillAmount * 100);
 
         // Medals apply only when every prank was sprung. With a total of 180 s, gold needs 144 s
@@ -153,8 +153,9 @@ public class NeighborController : MonoBehaviour {
                 Debug.Log("Gold");
                 currentRates[LevelsManager.levelID] = 3;
                 trophy.spriteName = "medal_gold";
-                // The unlock counter stops growing once it passes 5.
-                if (InicializeLevel.OpenedLvl <= 5)
+                // Only the level's first medal unlocks one more, and the counter stops growing
+                // once it passes 5.
+                if (InicializeLevel.OpenedLvl <= 5 && InicializeLevel.Rates[LevelsManager.levelID] == 0)
                     InicializeLevel.OpenedLvl++;
                 bonusTips.text = Localization.Get("BonusTips") + " +1";
                 InicializeLevel.BonusTips++;
@@ -164,7 +165,7 @@ public class NeighborController : MonoBehaviour {
                 Debug.Log("Silver");
                 currentRates[LevelsManager.levelID] = 2;
                 trophy.spriteName = "medal_silver";
-                if (InicializeLevel.OpenedLvl <= 5)
+                if (InicializeLevel.OpenedLvl <= 5 && InicializeLevel.Rates[LevelsManager.levelID] == 0)
                     InicializeLevel.OpenedLvl++;
                     
                 bonusTips.text = Localization.Get("BonusTips") + " +0";
@@ -174,7 +175,7 @@ public class NeighborController : MonoBehaviour {
                 Debug.Log("Bronze");
                 currentRates[LevelsManager.levelID] = 1;
                     trophy.spriteName = "medal_bronze";
-                if (InicializeLevel.OpenedLvl <= 5)
+                if (InicializeLevel.OpenedLvl <= 5 && InicializeLevel.Rates[LevelsManager.levelID] == 0)
                     InicializeLevel.OpenedLvl++;
                 bonusTips.text = Localization.Get("BonusTips") + " +0";
             }
@@ -193,8 +194,8 @@ public class NeighborController : MonoBehaviour {
         }
 
         // A stored time of 0 means no record yet, so any finish replaces it; otherwise only a
-        // faster time does.
-        if (InicializeLevel.Times[LevelsManager.levelID] == 0 || InicializeLevel.Times[LevelsManager.levelID] > currentTimes[LevelsManager.levelID])
+        // faster time does. A defeat is no finish.
+        if (state && (InicializeLevel.Times[LevelsManager.levelID] == 0 || InicializeLevel.Times[LevelsManager.levelID] > currentTimes[LevelsManager.levelID]))
             InicializeLevel.Times = currentTimes;
         if (currentJokes[LevelsManager.levelID] > InicializeLevel.Jokes[LevelsManager.levelID])
             InicializeLevel.Jokes = currentJokes;
@@ -341,6 +342,7 @@ public class NeighborController : MonoBehaviour {
                 yield return StartCoroutine(SecondAction(points[27]));
                 anim.SetBool("RunShit", false);
                 player.FindSound("Move").pitch /= 2;
+                kTime /= 2;
                 player.FindSound("Move").Stop();
                 currentJokes[LevelsManager.levelID]++;
                 CheckProgress(currentJokes[LevelsManager.levelID]);
@@ -586,6 +588,7 @@ public class NeighborController : MonoBehaviour {
                     Direction = Vector2.zero;
                     yield return new WaitForSeconds(0.1f);
                 }
+                Direction = (temp[i].transform.localPosition - neighbor.localPosition).normalized;
 
                 if (location == player.location && location != Location.NONE)
                 {

@@ -29,6 +29,8 @@ public class StartMenuManager : MonoBehaviour {
     [SerializeField] private GameObject sound;
     [SerializeField] private GameObject music;
     [SerializeField] private GameObject languages;
+    // The one banner shown; a new load of the menu destroys the old one before making its own.
+    static BannerView bannerView;
     
 	/// <summary>
 	/// The banner is requested here, before Start runs, and only when ads are not disabled.
@@ -78,7 +80,10 @@ public class StartMenuManager : MonoBehaviour {
 
     private void RequestBanner() {
         string adUnitId = "ca-app-pub-XXXXXXXXXXXXXXXX/XXXXXXXXXX";
-        BannerView bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
+        if (bannerView != null) {
+            bannerView.Destroy();
+        }
+        bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Top);
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
     }

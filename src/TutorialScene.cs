@@ -418,8 +418,8 @@ public class Tutorial : MonoBehaviour
             progressAmount.fillAmount = 1f;
             percentProgress.text = "100%";
             joke.spriteName = "joke_on";
-            // Unlocked levels never go past 5.
-            if (InicializeLevel.OpenedLvl < 5)
+            // Only the first completion unlocks one more, and unlocked levels never go past 5.
+            if (InicializeLevel.OpenedLvl < 5 && InicializeLevel.Rates[LevelsManager.levelID] == 0)
             {
                 InicializeLevel.OpenedLvl++;
             }

@@ -70,9 +70,14 @@ public class LevelTests : Play
         Assert.Equal("Phone", PointAt(n.points, "Neighbor"));
     }
 
-    [Fact]
-    public void ATrapThePlayerLeavesOnHisWayWinsTheLevel()
+    // On a replay of a level already won, the medal opens no more levels.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ATrapThePlayerLeavesOnHisWayWinsTheLevel(bool replay)
     {
+        if (replay)
+            (InicializeLevel.OpenedLvl, InicializeLevel.Rates) = (2, new byte[] { 0, 1, 0, 0, 0, 0 });
         Level(1);
         Do("dblclick Shed", "wait 2", "click BANANA_PEEL", "dblclick Rug", "wait 11");
         Assert.Equal(1, GameObject.Find("Rug").transform.childCount);
@@ -110,7 +115,7 @@ public class LevelTests : Play
     [InlineData(4, "Phone")]
     public void EachPrankIsCountedOnce(int level, string point)
     {
-        Level(level);
+        NeighborController n = Level(level);
         Point p = Get<Point>(point);
         if (point == "Rug")
             new GameObject("BANANA_PEEL").transform.parent = p.transform;
@@ -122,6 +127,7 @@ public class LevelTests : Play
         int max = InicializeLevel.Instance.MaxJokes[level];
         Assert.Equal(Mathf.RoundToInt(100f / max) + "%", Text("ProgressText"));
         Assert.Equal(max == 1, Time.timeScale == 0);
+        Assert.Equal(3f, n.kTime);
     }
 
     [Fact]
@@ -133,6 +139,7 @@ public class LevelTests : Play
         Assert.False(Get<SpriteRenderer>("Player").enabled);
         Assert.Equal("Defeat!", Text("Title"));
         Assert.Equal("Pranks 0%: 0 of 1", Text("Rating"));
+        Assert.Equal(0, InicializeLevel.Times[1]);
         Assert.Equal(0, Time.timeScale);
     }
 }

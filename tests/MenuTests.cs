@@ -82,6 +82,10 @@ public class MenuTests : Play
         Assert.Contains("Ad: banner", Output);
         Level(1);
         Assert.Contains("Ad: interstitial", Output);
+        // Back on the menu, its new banner takes the old one's place.
+        Application.LoadLevel(0);
+        Engine.Frame();
+        Assert.Contains("Top destroyed", Output.Substring(Output.IndexOf("Top requested")));
         InicializeLevel.DisableADS = true;
         int before = Output.Length;
         Program.Start();

@@ -21,9 +21,14 @@ public class TutorialTests : Play
         }
     }
 
-    [Fact]
-    public void TheEightStepsPlayToTheEnd()
+    // A replay of the tutorial, once won, opens no more levels.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TheEightStepsPlayToTheEnd(bool replay)
     {
+        if (replay)
+            (InicializeLevel.OpenedLvl, InicializeLevel.Rates) = (2, new byte[] { 3, 0, 0, 0, 0, 0 });
         Assert.True(Active("Pointer0"));
         Assert.False(Active("Pointer1"));
         Assert.Equal(tutorial.instructions[0], Text("Help"));

@@ -1,6 +1,6 @@
 // Stand-in for the Google Mobile Ads plug-in's BannerView, InterstitialAd, AdRequest and AdSize.
-// There is no ad network: each request or show prints one line. AdPosition is the plug-in's own
-// enum in src/, which this assembly cannot see, so the banner takes it as an Enum.
+// There is no ad network: each request, show or destroy prints one line. AdPosition is the
+// plug-in's own enum in src/, which this assembly cannot see, so the banner takes it as an Enum.
 using System;
 
 namespace GoogleMobileAds.Api
@@ -24,6 +24,7 @@ namespace GoogleMobileAds.Api
         readonly string line;
         public BannerView(string adUnitId, AdSize adSize, Enum position) { line = $"Ad: banner {adUnitId} {adSize} {position}"; }
         public void LoadAd(AdRequest request) => Console.WriteLine(line + " requested");
+        public void Destroy() => Console.WriteLine(line + " destroyed");
     }
 
     public class InterstitialAd

@@ -53,6 +53,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int RoundToInt(float f) => (int)Math.Round(f, MidpointRounding.ToEven);
+        public static int Min(int a, int b) => Math.Min(a, b);
     }
 
     public struct Color
