@@ -519,19 +519,19 @@ public class NeighborController : MonoBehaviour {
     IEnumerator SecondAction(Point target)
     {
         playerPoint = neighbor.localPosition;
-        searchPath.AlgorithmRun(CheckToPoint(playerPoint));
-        foreach (Point p in searchPath.MinPath(CheckToPoint(target.transform.localPosition)))
+        searchPath.AlgorithmRun(NearestPoint(playerPoint));
+        foreach (Point p in searchPath.MinPath(NearestPoint(target.transform.localPosition)))
         {
             p.gColor = Color.blue;
         }
-        yield return StartCoroutine(MoveToTarget(CheckToPoint(playerPoint), target));
+        yield return StartCoroutine(MoveToTarget(NearestPoint(playerPoint), target));
     }
 
     /// <summary>
     /// Locked points get float.MaxValue so they lose the nearest-point search. Returns the nearest
     /// point only when it lies within 50 units, otherwise null.
     /// </summary>
-    Point CheckToPoint(Vector2 target)
+    Point NearestPoint(Vector2 target)
     {
         for (int i = 0; i < points.Count; i++)
         {
@@ -749,7 +749,7 @@ public class NeighborController : MonoBehaviour {
                 // returns.
                 kTime *= 2;
                 anim.SetBool("Run", true);
-                yield return StartCoroutine(SecondAction(CheckToPoint(points[33].transform.localPosition)));
+                yield return StartCoroutine(SecondAction(NearestPoint(points[33].transform.localPosition)));
                 anim.SetBool("Run", false);
                 kTime /= 2;
                 anim.SetTrigger("Angry_2");
@@ -772,7 +772,7 @@ public class NeighborController : MonoBehaviour {
                 points[69].IsJoked = false;
                 kTime *= 2;
                 anim.SetBool("Run", true);
-                yield return StartCoroutine(SecondAction(CheckToPoint(points[69].transform.localPosition)));
+                yield return StartCoroutine(SecondAction(NearestPoint(points[69].transform.localPosition)));
                 anim.SetBool("Run", false);
                 kTime /= 2;
                 anim.SetTrigger("Angry");
@@ -880,7 +880,7 @@ public class NeighborController : MonoBehaviour {
         player.GetComponent<Animator>().SetBool("Fear", true);
         kTime *= 2;
         anim.SetBool("Run", true);
-        yield return StartCoroutine(SecondAction(CheckToPoint(player.transform.localPosition)));
+        yield return StartCoroutine(SecondAction(NearestPoint(player.transform.localPosition)));
         anim.SetBool("Run", false);
         player.GetComponent<SpriteRenderer>().enabled = false;
         anim.SetTrigger("Cloud");

@@ -170,21 +170,21 @@ public class Tutorial : MonoBehaviour
         playerPoint = player.localPosition;
         targetPoint = NGUIMath.ScreenToParentPixels(Input.mousePosition, player);
         // The path search is rooted at the unlocked point nearest the player.
-        searchPath.AlgorithmRun(CheckToPoint(playerPoint));
+        searchPath.AlgorithmRun(NearestPoint(playerPoint));
 
-        foreach (Point item in searchPath.MinPath(CheckToPoint(targetPoint)))
+        foreach (Point item in searchPath.MinPath(NearestPoint(targetPoint)))
         {
             item.gColor = Color.red;
         }
 
         //check for target point (start coroutine) :: MoveToTarget
-        StartCoroutine(MoveToTarget(CheckToPoint(playerPoint), go.GetComponent<Point>(), isObject));
+        StartCoroutine(MoveToTarget(NearestPoint(playerPoint), go.GetComponent<Point>(), isObject));
 
     }
     /// <summary>
     /// Select nearest point
     /// </summary>
-    Point CheckToPoint(Vector2 target)
+    Point NearestPoint(Vector2 target)
     {
         for (int i = 0; i < points.Count; i++)
         {
@@ -209,7 +209,7 @@ public class Tutorial : MonoBehaviour
     {
         // MinPath lists the path from the end back toward the start, so it is reversed into
         // walking order.
-        List<Point> temp = isObject ? searchPath.MinPath(endPoint) : searchPath.MinPath(CheckToPoint(targetPoint));
+        List<Point> temp = isObject ? searchPath.MinPath(endPoint) : searchPath.MinPath(NearestPoint(targetPoint));
         temp.Reverse();
 
         temp.Insert(0, currentPoint);
