@@ -286,7 +286,7 @@ public class NeighborController : MonoBehaviour {
         while (true)
         {
             think.spriteName = "chair";
-            yield return StartCoroutine(SecondAction(points[40]));
+            yield return StartCoroutine(WalkTo(points[40]));
             // The neighbour is hidden while the chair animation shows him sitting for 16 s.
             points[40].anim.SetTrigger("PickupBeer");
             yield return new WaitForSeconds(0.13f);
@@ -295,7 +295,7 @@ public class NeighborController : MonoBehaviour {
             yield return new WaitForSeconds(16f);
             neighbor.GetComponent<SpriteRenderer>().enabled = true;
             think.spriteName = "beer";
-            yield return StartCoroutine(SecondAction(points[64]));
+            yield return StartCoroutine(WalkTo(points[64]));
             anim.SetTrigger("Pickup");
             player.FindSound("GrabBeer").Play();
             yield return new WaitForSeconds(1.727f);
@@ -315,12 +315,12 @@ public class NeighborController : MonoBehaviour {
             l++;
             think.spriteName = "chair";
             //chair
-            yield return StartCoroutine(SecondAction(points[40]));
+            yield return StartCoroutine(WalkTo(points[40]));
             // isBreak means the walk was cut short by a TV or fridge prank, so the same target is
             // walked to again before acting.
             if (isBreak)
             {
-                yield return StartCoroutine(SecondAction(points[40]));
+                yield return StartCoroutine(WalkTo(points[40]));
                 isBreak = false;
             }
             points[40].anim.SetTrigger("PickupBeer");
@@ -339,7 +339,7 @@ public class NeighborController : MonoBehaviour {
                 player.FindSound("Move").pitch *= 2;
                 player.FindSound("Move").Play();
                 kTime *= 2;
-                yield return StartCoroutine(SecondAction(points[27]));
+                yield return StartCoroutine(WalkTo(points[27]));
                 anim.SetBool("RunShit", false);
                 player.FindSound("Move").pitch /= 2;
                 kTime /= 2;
@@ -358,7 +358,7 @@ public class NeighborController : MonoBehaviour {
             if (l % 2 == 0)
             {
                 think.spriteName = "toilet";
-                yield return StartCoroutine(SecondAction(points[27]));
+                yield return StartCoroutine(WalkTo(points[27]));
                 anim.SetTrigger("ToiletShit");
                 player.FindSound("PapperFlip").Play();
                 yield return new WaitForSeconds(7.2f);
@@ -366,10 +366,10 @@ public class NeighborController : MonoBehaviour {
             }
 
             think.spriteName = "beer";
-            yield return StartCoroutine(SecondAction(points[64]));
+            yield return StartCoroutine(WalkTo(points[64]));
             if (isBreak)
             {
-                yield return StartCoroutine(SecondAction(points[64]));
+                yield return StartCoroutine(WalkTo(points[64]));
                 isBreak = false;
             }
             anim.SetTrigger("Pickup");
@@ -390,10 +390,10 @@ public class NeighborController : MonoBehaviour {
         {
             think.spriteName = "chair";
             //chair
-            yield return StartCoroutine(SecondAction(points[40]));
+            yield return StartCoroutine(WalkTo(points[40]));
             if (isBreak)
             {
-                yield return StartCoroutine(SecondAction(points[40]));
+                yield return StartCoroutine(WalkTo(points[40]));
                 isBreak = false;
             }
             points[40].anim.SetTrigger("PickupVine");
@@ -404,10 +404,10 @@ public class NeighborController : MonoBehaviour {
             neighbor.GetComponent<SpriteRenderer>().enabled = true;
             think.spriteName = "fridge";
             //fridge
-            yield return StartCoroutine(SecondAction(points[67]));
+            yield return StartCoroutine(WalkTo(points[67]));
             if (isBreak)
             {
-                yield return StartCoroutine(SecondAction(points[67]));
+                yield return StartCoroutine(WalkTo(points[67]));
                 isBreak = false;
             }
             anim.SetTrigger("Fridge");
@@ -431,10 +431,10 @@ public class NeighborController : MonoBehaviour {
         {
             think.spriteName = "chair";
             //chair
-            yield return StartCoroutine(SecondAction(points[40]));
+            yield return StartCoroutine(WalkTo(points[40]));
             if (isBreak)
             {
-                yield return StartCoroutine(SecondAction(points[40]));
+                yield return StartCoroutine(WalkTo(points[40]));
                 isBreak = false;
             }
             points[40].anim.SetTrigger("PickupConsole");
@@ -446,10 +446,10 @@ public class NeighborController : MonoBehaviour {
             neighbor.GetComponent<SpriteRenderer>().enabled = true;
             think.spriteName = "fridge";
             //fridge
-            yield return StartCoroutine(SecondAction(points[67]));
+            yield return StartCoroutine(WalkTo(points[67]));
             if (isBreak)
             {
-                yield return StartCoroutine(SecondAction(points[67]));
+                yield return StartCoroutine(WalkTo(points[67]));
                 isBreak = false;
             }
             anim.SetTrigger("Fridge");
@@ -458,7 +458,7 @@ public class NeighborController : MonoBehaviour {
             yield return new WaitForSeconds(2.364f);
             think.spriteName = "phone";
             //phone
-            yield return StartCoroutine(SecondAction(points[15]));
+            yield return StartCoroutine(WalkTo(points[15]));
             points[15].GetComponent<UISprite>().spriteName = "phone_off";
             anim.SetTrigger("Phone");
             player.FindSound("Phone").Play();
@@ -477,10 +477,10 @@ public class NeighborController : MonoBehaviour {
         {
             think.spriteName = "chair";
             //chair
-            yield return StartCoroutine(SecondAction(points[40]));
+            yield return StartCoroutine(WalkTo(points[40]));
             if (isBreak)
             {
-                yield return StartCoroutine(SecondAction(points[40]));
+                yield return StartCoroutine(WalkTo(points[40]));
                 isBreak = false;
             }
             points[40].anim.SetTrigger("PickupConsole");
@@ -492,10 +492,10 @@ public class NeighborController : MonoBehaviour {
             neighbor.GetComponent<SpriteRenderer>().enabled = true;
             think.spriteName = "fridge";
             //fridge
-            yield return StartCoroutine(SecondAction(points[67]));
+            yield return StartCoroutine(WalkTo(points[67]));
             if (isBreak)
             {
-                yield return StartCoroutine(SecondAction(points[67]));
+                yield return StartCoroutine(WalkTo(points[67]));
                 isBreak = false;
             }
             anim.SetTrigger("Fridge");
@@ -506,7 +506,7 @@ public class NeighborController : MonoBehaviour {
             yield return new WaitForSeconds(3.091f);
 
             think.spriteName = "toilet";
-            yield return StartCoroutine(SecondAction(points[27]));
+            yield return StartCoroutine(WalkTo(points[27]));
             anim.SetTrigger("ToiletShit");
             player.FindSound("PapperFlip").Play();
             yield return new WaitForSeconds(7.2f);
@@ -516,7 +516,7 @@ public class NeighborController : MonoBehaviour {
 
     #endregion
 
-    IEnumerator SecondAction(Point target)
+    IEnumerator WalkTo(Point target)
     {
         playerPoint = neighbor.localPosition;
         searchPath.AlgorithmRun(NearestPoint(playerPoint));
@@ -749,7 +749,7 @@ public class NeighborController : MonoBehaviour {
                 // returns.
                 kTime *= 2;
                 anim.SetBool("Run", true);
-                yield return StartCoroutine(SecondAction(NearestPoint(points[33].transform.localPosition)));
+                yield return StartCoroutine(WalkTo(NearestPoint(points[33].transform.localPosition)));
                 anim.SetBool("Run", false);
                 kTime /= 2;
                 anim.SetTrigger("Angry_2");
@@ -772,7 +772,7 @@ public class NeighborController : MonoBehaviour {
                 points[69].IsJoked = false;
                 kTime *= 2;
                 anim.SetBool("Run", true);
-                yield return StartCoroutine(SecondAction(NearestPoint(points[69].transform.localPosition)));
+                yield return StartCoroutine(WalkTo(NearestPoint(points[69].transform.localPosition)));
                 anim.SetBool("Run", false);
                 kTime /= 2;
                 anim.SetTrigger("Angry");
@@ -880,7 +880,7 @@ public class NeighborController : MonoBehaviour {
         player.GetComponent<Animator>().SetBool("Fear", true);
         kTime *= 2;
         anim.SetBool("Run", true);
-        yield return StartCoroutine(SecondAction(NearestPoint(player.transform.localPosition)));
+        yield return StartCoroutine(WalkTo(NearestPoint(player.transform.localPosition)));
         anim.SetBool("Run", false);
         player.GetComponent<SpriteRenderer>().enabled = false;
         anim.SetTrigger("Cloud");

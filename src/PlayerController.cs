@@ -30,7 +30,7 @@ public class PlayerController : MonoBehaviour
         anim = GetComponent<Animator>();
         foreach (Point p in FindObjectsOfType<Point>())
         {
-            UIEventListener.Get(p.gameObject).onDoubleClick += Action;
+            UIEventListener.Get(p.gameObject).onDoubleClick += HandleDoubleClick;
         }
     }
 
@@ -39,7 +39,7 @@ public class PlayerController : MonoBehaviour
         return sounds.Find(s => s.name == name);
     }
 
-    void Action(GameObject go)
+    void HandleDoubleClick(GameObject go)
     {
         // No new walk while walking, or once he has seen the player.
         if (!canMove || fear)

@@ -102,16 +102,16 @@ public class Tutorial : MonoBehaviour
     {
         foreach (var item in points)
         {
-            UIEventListener.Get(item.gameObject).onDoubleClick += FirstAction;
+            UIEventListener.Get(item.gameObject).onDoubleClick += HandleDoubleClick;
             UIEventListener.Get(item.gameObject).onClick += SetCursor;
         }
         foreach (var item in GameObject.FindGameObjectsWithTag("Floor"))
         {
             UIEventListener.Get(item).onClick += SetCursor;
-            UIEventListener.Get(item).onDoubleClick += FirstAction;
+            UIEventListener.Get(item).onDoubleClick += HandleDoubleClick;
         }
         UIEventListener.Get(GameObject.FindGameObjectWithTag("Wall")).onClick += SetCursor;
-        UIEventListener.Get(GameObject.FindGameObjectWithTag("Wall")).onDoubleClick += FirstAction;
+        UIEventListener.Get(GameObject.FindGameObjectWithTag("Wall")).onDoubleClick += HandleDoubleClick;
     }
     void SetCursor(GameObject go)
     {
@@ -133,7 +133,7 @@ public class Tutorial : MonoBehaviour
         }
     }
 
-    void FirstAction(GameObject go)
+    void HandleDoubleClick(GameObject go)
     {
         if (go.CompareTag("Floor"))
         {
@@ -147,7 +147,7 @@ public class Tutorial : MonoBehaviour
                 // before walking. canMove blocks further actions until the walk ends.
                 changeMove = !changeMove;
                 canMove = false;
-                SecondAction(go, false);
+                WalkTo(go, false);
             }
         }
         else
@@ -159,12 +159,12 @@ public class Tutorial : MonoBehaviour
                 cursor.spriteName = "use11";
                 changeMove = !changeMove;
                 canMove = false;
-                SecondAction(go, true);
+                WalkTo(go, true);
             }
         }
     }
 
-    void SecondAction(GameObject go, bool isObject)
+    void WalkTo(GameObject go, bool isObject)
     {
         //calc point and movement directions
         playerPoint = player.localPosition;
