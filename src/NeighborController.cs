@@ -24,7 +24,7 @@ public class NeighborController : MonoBehaviour {
     public List<Point> points;
     public List<Side> sides;
     public SearchPath searchPath;
-    Vector2 playerPoint;
+    Vector2 neighborPoint;
     Point targetPoint;
     /// <summary>
     /// Each column is one undirected edge: points[joining[0, i]] to points[joining[1, i]], with
@@ -220,12 +220,12 @@ public class NeighborController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The argument is used as a count of seconds, not minutes. dt starts at DateTime.MinValue plus
-    /// that many seconds and shows the remaining time as m:ss.
+    /// maxTime is a count of seconds. dt starts at DateTime.MinValue plus that many seconds and
+    /// shows the remaining time as m:ss.
     /// </summary>
-    IEnumerator LevelTimer(byte minutes)
+    IEnumerator LevelTimer(byte maxTime)
     {
-        int seconds = minutes;
+        int seconds = maxTime;
         totalSeconds = seconds;
         dt = DateTime.MinValue;
         dt = dt.AddSeconds(totalSeconds);
@@ -309,10 +309,10 @@ public class NeighborController : MonoBehaviour {
 
     IEnumerator SecondLvl()
     {
-        int l = 0;
+        int loops = 0;
         while (true)
         {
-            l++;
+            loops++;
             think.spriteName = "chair";
             //chair
             yield return StartCoroutine(WalkTo(points[40]));
@@ -353,9 +353,8 @@ public class NeighborController : MonoBehaviour {
                 beerJoked = false;
 
             }
-            // The toilet visit happens every second loop, because l counts the loops starting from
-            // 1.
-            if (l % 2 == 0)
+            // The toilet visit happens every second loop, because loops counts from 1.
+            if (loops % 2 == 0)
             {
                 think.spriteName = "toilet";
                 yield return StartCoroutine(WalkTo(points[27]));
@@ -518,13 +517,13 @@ public class NeighborController : MonoBehaviour {
 
     IEnumerator WalkTo(Point target)
     {
-        playerPoint = neighbor.localPosition;
-        searchPath.AlgorithmRun(NearestPoint(playerPoint));
+        neighborPoint = neighbor.localPosition;
+        searchPath.AlgorithmRun(NearestPoint(neighborPoint));
         foreach (Point p in searchPath.MinPath(NearestPoint(target.transform.localPosition)))
         {
             p.gColor = Color.blue;
         }
-        yield return StartCoroutine(MoveToTarget(NearestPoint(playerPoint), target));
+        yield return StartCoroutine(MoveToTarget(NearestPoint(neighborPoint), target));
     }
 
     /// <summary>
@@ -556,23 +555,23 @@ public class NeighborController : MonoBehaviour {
     {
         // MinPath runs from the goal back toward the start, so it is reversed, and the current
         // point is put first to give an ordered walk.
-        List<Point> temp = searchPath.MinPath(endPoint);
+        List<Point> path = searchPath.MinPath(endPoint);
 
-        temp.Reverse();
-        temp.Insert(0, currentPoint);
+        path.Reverse();
+        path.Insert(0, currentPoint);
         // A path that stops on a lone door point gets the door's output appended so the neighbour
         // walks through instead of stopping in the doorway. This is skipped during a chase, when
         // player.fear is set.
-        if (((temp.Count == 1 && temp[0].IsDoor) || (temp[temp.Count - 1].IsDoor && !temp[temp.Count - 2].IsDoor)) && !player.fear)
+        if (((path.Count == 1 && path[0].IsDoor) || (path[path.Count - 1].IsDoor && !path[path.Count - 2].IsDoor)) && !player.fear)
         {
-            temp.Add(temp[temp.Count - 1].GetComponent<Door>().output.GetComponent<Point>());
+            path.Add(path[path.Count - 1].GetComponent<Door>().output.GetComponent<Point>());
         }
 
         yield return null;
 
-        for (int i=0; i<temp.Count;i++)
+        for (int i=0; i<path.Count;i++)
         {
-            Direction = (temp[i].transform.localPosition - neighbor.localPosition).normalized;
+            Direction = (path[i].transform.localPosition - neighbor.localPosition).normalized;
 
             if (Direction.x < 0)
                 neighbor.localScale = new Vector3(-1, 1, 1);
@@ -581,14 +580,14 @@ public class NeighborController : MonoBehaviour {
 
             // Two door points in a row mean a passage between rooms. A disabled collider marks a
             // door already in use, so the neighbour stands still until it frees.
-            if (i > 0 && temp[i].IsDoor && temp[i-1].IsDoor)
+            if (i > 0 && path[i].IsDoor && path[i-1].IsDoor)
             {
-                while (!temp[i].GetComponent<BoxCollider2D>().enabled)
+                while (!path[i].GetComponent<BoxCollider2D>().enabled)
                 {
                     Direction = Vector2.zero;
                     yield return new WaitForSeconds(0.1f);
                 }
-                Direction = (temp[i].transform.localPosition - neighbor.localPosition).normalized;
+                Direction = (path[i].transform.localPosition - neighbor.localPosition).normalized;
 
                 if (location == player.location && location != Location.NONE)
                 {
@@ -596,15 +595,15 @@ public class NeighborController : MonoBehaviour {
                     yield return StartCoroutine(CheckVisiblePlayer());
                 }
 
-                Point input = temp[i-1];
-                Point output = temp[i];
+                Point input = path[i-1];
+                Point output = path[i];
 
                 // Location is NONE while inside the doorway, so the player cannot be spotted
                 // mid-passage.
                 location = Location.NONE;
 
 
-                 bool isVectical = false; 
+                 bool isVertical = false; 
                 // Both colliders stay disabled for the whole passage, which makes any other walker
                 // wait at the loop above. They are re-enabled afterwards.
                 input.GetComponent<BoxCollider2D>().enabled = false;
@@ -624,7 +623,7 @@ public class NeighborController : MonoBehaviour {
                 }
                 else
                 {
-                    isVectical = true;
+                    isVertical = true;
                     if (Direction.y > 0)
                     {
                         input.anim.SetBool("Reverse", false);
@@ -637,7 +636,7 @@ public class NeighborController : MonoBehaviour {
                     }
                 }
 
-                if (isVectical)
+                if (isVertical)
                 {
                     player.FindSound("Door").Play();
                     input.anim.SetTrigger("Neighbor");
@@ -657,7 +656,7 @@ public class NeighborController : MonoBehaviour {
                     yield return new WaitForSeconds(3.16f);
                     player.FindSound("Door_Close").Play();
                     yield return new WaitForSeconds(.74f);
-                    neighbor.localPosition = temp[i].transform.localPosition;
+                    neighbor.localPosition = path[i].transform.localPosition;
                     GetComponent<SpriteRenderer>().enabled = true;
 
                     // X and Y go back to 0 so the next trigger does not replay a stale direction.
@@ -683,7 +682,7 @@ public class NeighborController : MonoBehaviour {
                     yield return new WaitForSeconds(3.515f);
                     player.FindSound("Door_Close").Play();
                     yield return new WaitForSeconds(.74f);
-                    neighbor.localPosition = temp[i].transform.localPosition;
+                    neighbor.localPosition = path[i].transform.localPosition;
                     GetComponent<SpriteRenderer>().enabled = true;
 
                     input.anim.SetInteger("X", 0);
@@ -700,9 +699,9 @@ public class NeighborController : MonoBehaviour {
             {
                 // A child under a point is a placed trap. Point 69 keeps its children because its
                 // prank is handled by the kitchen check below.
-                if (temp[i].transform.childCount > 0 && temp[i] != points[69])
+                if (path[i].transform.childCount > 0 && path[i] != points[69])
                 {
-                    NGUITools.DestroyChildren(temp[i].transform);
+                    NGUITools.DestroyChildren(path[i].transform);
                     anim.SetTrigger("Fall");
                     player.FindSound("Fall").Play();
                     yield return new WaitForSeconds(0.6f);
@@ -715,24 +714,24 @@ public class NeighborController : MonoBehaviour {
                     CheckProgress(currentJokes[LevelsManager.levelID]);
                 }
                 player.FindSound("Move").Play();
-                Vector2 vec = new Vector2();
-                while (Vector2.Distance(neighbor.transform.localPosition, temp[i].transform.localPosition) > 0.1f)
+                Vector2 velocity = new Vector2();
+                while (Vector2.Distance(neighbor.transform.localPosition, path[i].transform.localPosition) > 0.1f)
                 {
                     // A smoothTime of 0 with a max speed of 10000 * kTime moves almost straight to
                     // the point, so kTime sets the walking pace. The position is snapped once
                     // within 0.1.
-                    neighbor.localPosition = Vector2.SmoothDamp(neighbor.transform.localPosition, temp[i].transform.localPosition, ref vec, 0, 10000 * kTime);
+                    neighbor.localPosition = Vector2.SmoothDamp(neighbor.transform.localPosition, path[i].transform.localPosition, ref velocity, 0, 10000 * kTime);
                     yield return null;
                 }
 
-                neighbor.transform.localPosition = temp[i].transform.localPosition;
+                neighbor.transform.localPosition = path[i].transform.localPosition;
                 player.FindSound("Move").Stop();
             }
 
             // FIND is kept so a chase already under way is not overwritten by the room of the next
             // point.
             if (location != Location.FIND)
-                location = temp[i].location;
+                location = path[i].location;
 
             if (location == player.location && location != Location.NONE)
             {
@@ -791,19 +790,19 @@ public class NeighborController : MonoBehaviour {
         
         // These end-of-path pranks fire only when the final point was joked, and each clears
         // IsJoked so it fires once.
-        if (System.Linq.Enumerable.Last(temp).IsJoked)
+        if (System.Linq.Enumerable.Last(path).IsJoked)
         {
-            if (System.Linq.Enumerable.Last(temp) == points[64])
+            if (System.Linq.Enumerable.Last(path) == points[64])
             {
                 // The beer prank only sets a flag; SecondLvl then sends the neighbour to the
                 // toilet and counts the prank there.
                 beerJoked = true;
-                System.Linq.Enumerable.Last(temp).IsJoked = false;
+                System.Linq.Enumerable.Last(path).IsJoked = false;
             }
 
-            if (System.Linq.Enumerable.Last(temp) == points[67] && LevelsManager.levelID == 3)
+            if (System.Linq.Enumerable.Last(path) == points[67] && LevelsManager.levelID == 3)
             {
-                System.Linq.Enumerable.Last(temp).IsJoked = false;
+                System.Linq.Enumerable.Last(path).IsJoked = false;
                 anim.SetTrigger("Fridge");
                 points[67].anim.SetTrigger("Open");
                 player.FindSound("Fridge").Play();
@@ -818,9 +817,9 @@ public class NeighborController : MonoBehaviour {
                 CheckProgress(currentJokes[LevelsManager.levelID]);
             }
 
-            if (System.Linq.Enumerable.Last(temp) == points[67] && LevelsManager.levelID == 5)
+            if (System.Linq.Enumerable.Last(path) == points[67] && LevelsManager.levelID == 5)
             {
-                System.Linq.Enumerable.Last(temp).IsJoked = false;
+                System.Linq.Enumerable.Last(path).IsJoked = false;
                 anim.SetTrigger("Fridge");
                 points[67].anim.SetTrigger("Open");
                 player.FindSound("Fridge").Play();
@@ -834,10 +833,10 @@ public class NeighborController : MonoBehaviour {
                 CheckProgress(currentJokes[LevelsManager.levelID]);
             }
 
-            if (System.Linq.Enumerable.Last(temp) == points[40])
+            if (System.Linq.Enumerable.Last(path) == points[40])
             {
-                System.Linq.Enumerable.Last(temp).IsJoked = false;
-                System.Linq.Enumerable.Last(temp).anim.SetTrigger("PinJoke");
+                System.Linq.Enumerable.Last(path).IsJoked = false;
+                System.Linq.Enumerable.Last(path).anim.SetTrigger("PinJoke");
                 yield return new WaitForSeconds(.13f);
                 player.FindSound("Pins").Play();
                 neighbor.GetComponent<SpriteRenderer>().enabled = false;
@@ -852,9 +851,9 @@ public class NeighborController : MonoBehaviour {
                 yield return new WaitForSeconds(2.182f);
             }
 
-            if (System.Linq.Enumerable.Last(temp) == points[15])
+            if (System.Linq.Enumerable.Last(path) == points[15])
             {
-                System.Linq.Enumerable.Last(temp).IsJoked = false;
+                System.Linq.Enumerable.Last(path).IsJoked = false;
                 anim.SetTrigger("PhoneFail");
                 player.FindSound("PhoneJoke").Play();
                 yield return new WaitForSeconds(4.214f);

@@ -54,47 +54,47 @@ public class PlayerController : MonoBehaviour
 
     IEnumerator MoveToTarget(Point endPoint)
     {
-        List<Point> temp = searchPath.MinPath(endPoint);
-        temp.Reverse();
-        temp.Insert(0, current);
+        List<Point> path = searchPath.MinPath(endPoint);
+        path.Reverse();
+        path.Insert(0, current);
         // As in the tutorial, a walk that ends on a lone door goes on through it.
-        if (temp.Count == 1 && temp[0].IsDoor || (temp[temp.Count - 1].IsDoor && !temp[temp.Count - 2].IsDoor))
+        if (path.Count == 1 && path[0].IsDoor || (path[path.Count - 1].IsDoor && !path[path.Count - 2].IsDoor))
         {
-            temp.Add(temp[temp.Count - 1].GetComponent<Door>().output.GetComponent<Point>());
+            path.Add(path[path.Count - 1].GetComponent<Door>().output.GetComponent<Point>());
         }
 
-        for (int i = 1; i < temp.Count; i++)
+        for (int i = 1; i < path.Count; i++)
         {
-            transform.localScale = temp[i].transform.localPosition.x < transform.localPosition.x ? new Vector3(-1, 1, 1) : Vector3.one;
-            if (temp[i].IsDoor && temp[i - 1].IsDoor)
+            transform.localScale = path[i].transform.localPosition.x < transform.localPosition.x ? new Vector3(-1, 1, 1) : Vector3.one;
+            if (path[i].IsDoor && path[i - 1].IsDoor)
             {
                 // Disabled colliders mark both doors busy, so the neighbour waits for them.
-                BoxCollider2D input = temp[i - 1].GetComponent<BoxCollider2D>();
-                BoxCollider2D output = temp[i].GetComponent<BoxCollider2D>();
+                BoxCollider2D input = path[i - 1].GetComponent<BoxCollider2D>();
+                BoxCollider2D output = path[i].GetComponent<BoxCollider2D>();
                 input.enabled = output.enabled = false;
                 location = Location.NONE;
                 FindSound("Door").Play();
                 GetComponent<SpriteRenderer>().enabled = false;
                 yield return new WaitForSeconds(4.536f);
-                transform.localPosition = temp[i].transform.localPosition;
+                transform.localPosition = path[i].transform.localPosition;
                 GetComponent<SpriteRenderer>().enabled = true;
                 input.enabled = output.enabled = true;
             }
             else
             {
-                Vector2 vec = new Vector2();
-                while (Vector2.Distance(transform.localPosition, temp[i].transform.localPosition) > 0.1f)
+                Vector2 velocity = new Vector2();
+                while (Vector2.Distance(transform.localPosition, path[i].transform.localPosition) > 0.1f)
                 {
-                    transform.localPosition = Vector2.SmoothDamp(transform.localPosition, temp[i].transform.localPosition, ref vec, 0, 10000 * kTime);
+                    transform.localPosition = Vector2.SmoothDamp(transform.localPosition, path[i].transform.localPosition, ref velocity, 0, 10000 * kTime);
                     yield return null;
                 }
-                transform.localPosition = temp[i].transform.localPosition;
+                transform.localPosition = path[i].transform.localPosition;
             }
-            current = temp[i];
+            current = path[i];
             location = current.location;
         }
 
-        Point end = temp.Last();
+        Point end = path.Last();
         if (end.present.Count > 0)
         {
             anim.SetTrigger("Pickup_3");

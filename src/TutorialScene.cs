@@ -209,24 +209,24 @@ public class Tutorial : MonoBehaviour
     {
         // MinPath lists the path from the end back toward the start, so it is reversed into
         // walking order.
-        List<Point> temp = isObject ? searchPath.MinPath(endPoint) : searchPath.MinPath(NearestPoint(targetPoint));
-        temp.Reverse();
+        List<Point> path = isObject ? searchPath.MinPath(endPoint) : searchPath.MinPath(NearestPoint(targetPoint));
+        path.Reverse();
 
-        temp.Insert(0, currentPoint);
+        path.Insert(0, currentPoint);
         // && binds before ||. When the path ends on a door entry without its paired door, the
         // door's output is appended so the walk passes through. With a single non-door point the
-        // second clause stops at its first test, so temp[Count - 2] is never read.
-        if (temp.Count == 1 && temp[0].IsDoor || (temp[temp.Count - 1].IsDoor && !temp[temp.Count - 2].IsDoor))
+        // second clause stops at its first test, so path[Count - 2] is never read.
+        if (path.Count == 1 && path[0].IsDoor || (path[path.Count - 1].IsDoor && !path[path.Count - 2].IsDoor))
         {
-            temp.Add(temp[temp.Count - 1].GetComponent<Door>().output.GetComponent<Point>());
+            path.Add(path[path.Count - 1].GetComponent<Door>().output.GetComponent<Point>());
         }
         yield return null;
 
-        for (int i = 0; i < temp.Count; i++)
+        for (int i = 0; i < path.Count; i++)
         {
             // Setting Direction updates the animator's X/Y. A negative x mirrors the sprite
             // through localScale.
-            Direction = (temp[i].transform.localPosition - player.localPosition).normalized;
+            Direction = (path[i].transform.localPosition - player.localPosition).normalized;
             if (Direction.x < 0)
             {
                 player.localScale = new Vector3(-1, 1, 1);
@@ -238,11 +238,11 @@ public class Tutorial : MonoBehaviour
 
             // Two doors in a row mean a pass from the input door to its output. The player is
             // hidden and then placed at the output once the door animations finish.
-            if (i > 0 && temp[i].IsDoor && temp[i - 1].IsDoor)
+            if (i > 0 && path[i].IsDoor && path[i - 1].IsDoor)
             {
-                Point input = temp[i - 1];
-                Point output = temp[i];
-                bool isVectical = false;
+                Point input = path[i - 1];
+                Point output = path[i];
+                bool isVertical = false;
                 // Direction is normalized, so only an exactly zero x takes the vertical branch. Up
                 // and right play forward, down and left play in reverse.
                 if (Direction.x > 0)
@@ -257,7 +257,7 @@ public class Tutorial : MonoBehaviour
                 }
                 else
                 {
-                    isVectical = true;
+                    isVertical = true;
                     if (Direction.y > 0)
                     {
                         input.anim.SetBool("Reverse", false);
@@ -270,7 +270,7 @@ public class Tutorial : MonoBehaviour
                     }
                 }
 
-                if (isVectical)
+                if (isVertical)
                 {
                     sounds[1].Play();
                     input.anim.SetTrigger("Player");
@@ -291,7 +291,7 @@ public class Tutorial : MonoBehaviour
                     sounds[1].Play();
                     yield return new WaitForSeconds(1.809f);
 
-                    player.localPosition = temp[i].transform.localPosition;
+                    player.localPosition = path[i].transform.localPosition;
                     GetComponent<SpriteRenderer>().enabled = true;
                     // Door X/Y are zeroed after the pass, so the next trigger does not reuse the
                     // old direction.
@@ -316,7 +316,7 @@ public class Tutorial : MonoBehaviour
                     GetComponent<SpriteRenderer>().enabled = false;
                     yield return new WaitForSeconds(4.436f);
 
-                    player.localPosition = temp[i].transform.localPosition;
+                    player.localPosition = path[i].transform.localPosition;
                     GetComponent<SpriteRenderer>().enabled = true;
                     input.anim.SetInteger("X", 0);
                     input.anim.SetInteger("Y", 0);
@@ -328,15 +328,15 @@ public class Tutorial : MonoBehaviour
             }
             else
             {
-                Vector2 vec = new Vector2();
+                Vector2 velocity = new Vector2();
                 sounds[3].Play();
 
-                while (Vector2.Distance(player.transform.localPosition, temp[i].transform.localPosition) > 0.1f)
+                while (Vector2.Distance(player.transform.localPosition, path[i].transform.localPosition) > 0.1f)
                 {
 
                     // maxSpeed caps the distance covered per frame. With kTime = 3 the cap is
                     // 30000 units per second.
-                    player.localPosition = Vector2.SmoothDamp(player.transform.localPosition, temp[i].transform.localPosition, ref vec, 0, 10000 * kTime);
+                    player.localPosition = Vector2.SmoothDamp(player.transform.localPosition, path[i].transform.localPosition, ref velocity, 0, 10000 * kTime);
                     if (changeMove)
                     {
                         changeMove = false;
@@ -347,31 +347,31 @@ public class Tutorial : MonoBehaviour
                 }
 
                 // Snaps away the remaining distance under 0.1 left by the loop condition.
-                player.transform.localPosition = temp[i].transform.localPosition;
+                player.transform.localPosition = path[i].transform.localPosition;
                 sounds[3].Stop();
             }
         }
 
 
-        if (temp.Last().IsExit)
+        if (path.Last().IsExit)
         {
             Debug.Log("Exit!");
         }
 
-        if (temp.Last().present.Count > 0)
+        if (path.Last().present.Count > 0)
         {
             Debug.Log("Have");
             anim.SetTrigger("Pickup_3");
             yield return new WaitForSeconds(1.3f);
-            foreach (var item in temp.Last().present)
+            foreach (var item in path.Last().present)
             {
                 Inventory.Instance.AddItem(item);
             }
             Inventory.Instance.BagOpen(null);
             // Cleared so the same point cannot hand out its items twice.
-            temp.Last().present.Clear();
+            path.Last().present.Clear();
         }
-        else if (temp.Last().Handmade)
+        else if (path.Last().Handmade)
         {
             Debug.Log("Handmade");
         }
@@ -379,13 +379,13 @@ public class Tutorial : MonoBehaviour
         {
             Debug.Log("Don't have");
         }
-        if (temp.Last().need.Count > 0)
+        if (path.Last().need.Count > 0)
         {
             Debug.Log("Need");
             // Consumes at most one needed item per visit, and only if it is the selected inventory
             // item. Removing from need inside the foreach works only because break follows
             // straight away; another iteration would throw InvalidOperationException.
-            foreach (var item in temp.Last().need)
+            foreach (var item in path.Last().need)
             {
                 if (Inventory.Instance.Selected && Inventory.Instance.selectedItem.GetComponent<Item>().CurrentItem == item)
                 {
@@ -394,8 +394,8 @@ public class Tutorial : MonoBehaviour
 
                     anim.SetTrigger("Handmade");
                     yield return new WaitForSeconds(1.364f);
-                    temp.Last().transform.Find("Animation").gameObject.SetActive(true);
-                    temp.Last().need.Remove(item);
+                    path.Last().transform.Find("Animation").gameObject.SetActive(true);
+                    path.Last().need.Remove(item);
                     sounds[0].Play();
                     break;
                 }
