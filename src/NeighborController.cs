@@ -139,7 +139,7 @@ public class NeighborController : MonoBehaviour {
         // left and lastTime 0 gives 180 - 60 + 0 = 120 s, shown as 2:00.
         endTime = endTime.AddSeconds(totalSeconds - (dt.Minute * 60 + dt.Second) + lastTime);
         // The time is stored as a byte, so any value above 255 s is held at 255.
-        currentTimes[LevelsManager.levelID] = (byte)Mathf.Min(endTime.Minute*60 + endTime.Second, 255);
+        currentTimes[LevelsManager.levelID] = (byte)Mathf.Min(endTime.Minute*60 + endTime.Second, byte.MaxValue);
         int percent = (int)(progressAmount.fillAmount * 100);
 
         // Medals apply only when every prank was sprung. With a total of 180 s, gold needs 144 s
@@ -234,7 +234,7 @@ public class NeighborController : MonoBehaviour {
 
             seconds--;
             dt -=  TimeSpan.FromSeconds(1);
-            timerAmount.fillAmount = (float)seconds / (float)totalSeconds;
+            timerAmount.fillAmount = (float)seconds / totalSeconds;
             percentTimer.text = dt.ToString("m:ss");
 
             yield return new WaitForSeconds(1);
@@ -251,7 +251,7 @@ public class NeighborController : MonoBehaviour {
 
     void CheckProgress(int jokes)
     {
-        progressAmount.fillAmount = (float)jokes / (float)InicializeLevel.Instance.MaxJokes[LevelsManager.levelID];
+        progressAmount.fillAmount = (float)jokes / InicializeLevel.Instance.MaxJokes[LevelsManager.levelID];
         percentProgress.text = Mathf.RoundToInt(progressAmount.fillAmount * 100) + "%";
         foreach (Transform t in jokeContainer)
         {
@@ -790,19 +790,19 @@ public class NeighborController : MonoBehaviour {
         
         // These end-of-path pranks fire only when the final point was joked, and each clears
         // IsJoked so it fires once.
-        if (System.Linq.Enumerable.Last(path).IsJoked)
+        if (path.Last().IsJoked)
         {
-            if (System.Linq.Enumerable.Last(path) == points[64])
+            if (path.Last() == points[64])
             {
                 // The beer prank only sets a flag; SecondLvl then sends the neighbour to the
                 // toilet and counts the prank there.
                 beerJoked = true;
-                System.Linq.Enumerable.Last(path).IsJoked = false;
+                path.Last().IsJoked = false;
             }
 
-            if (System.Linq.Enumerable.Last(path) == points[67] && LevelsManager.levelID == 3)
+            if (path.Last() == points[67] && LevelsManager.levelID == 3)
             {
-                System.Linq.Enumerable.Last(path).IsJoked = false;
+                path.Last().IsJoked = false;
                 anim.SetTrigger("Fridge");
                 points[67].anim.SetTrigger("Open");
                 player.FindSound("Fridge").Play();
@@ -817,9 +817,9 @@ public class NeighborController : MonoBehaviour {
                 CheckProgress(currentJokes[LevelsManager.levelID]);
             }
 
-            if (System.Linq.Enumerable.Last(path) == points[67] && LevelsManager.levelID == 5)
+            if (path.Last() == points[67] && LevelsManager.levelID == 5)
             {
-                System.Linq.Enumerable.Last(path).IsJoked = false;
+                path.Last().IsJoked = false;
                 anim.SetTrigger("Fridge");
                 points[67].anim.SetTrigger("Open");
                 player.FindSound("Fridge").Play();
@@ -833,10 +833,10 @@ public class NeighborController : MonoBehaviour {
                 CheckProgress(currentJokes[LevelsManager.levelID]);
             }
 
-            if (System.Linq.Enumerable.Last(path) == points[40])
+            if (path.Last() == points[40])
             {
-                System.Linq.Enumerable.Last(path).IsJoked = false;
-                System.Linq.Enumerable.Last(path).anim.SetTrigger("PinJoke");
+                path.Last().IsJoked = false;
+                path.Last().anim.SetTrigger("PinJoke");
                 yield return new WaitForSeconds(.13f);
                 player.FindSound("Pins").Play();
                 neighbor.GetComponent<SpriteRenderer>().enabled = false;
@@ -851,9 +851,9 @@ public class NeighborController : MonoBehaviour {
                 yield return new WaitForSeconds(2.182f);
             }
 
-            if (System.Linq.Enumerable.Last(path) == points[15])
+            if (path.Last() == points[15])
             {
-                System.Linq.Enumerable.Last(path).IsJoked = false;
+                path.Last().IsJoked = false;
                 anim.SetTrigger("PhoneFail");
                 player.FindSound("PhoneJoke").Play();
                 yield return new WaitForSeconds(4.214f);
